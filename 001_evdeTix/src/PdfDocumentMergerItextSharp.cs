@@ -8,7 +8,6 @@ using NLog;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using evdeTix.Helpers;
 
 namespace evdeTix
 {

@@ -3,6 +3,7 @@ using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using iTextSharp.text.exceptions;
+using BadPasswordException = iTextSharp.text.exceptions.BadPasswordException;
 using System.Drawing.Imaging;
 using System.Collections.Generic;
 using ZenvaZa.FileSystem.Helpers;
