@@ -277,6 +277,7 @@ namespace evdeTix
             cb.AddImage(image, size.Width, 0f, 0f, size.Height, 0, 0);
             doc.Close();
             stamper.Close();
+            outputfs.Close();
             srcReader.Close();
         }
 
