@@ -37,12 +37,6 @@ namespace Tests
             documents = Directory.CreateDirectory(Path.Combine(folder, "Documents")).FullName;
             scans = Directory.CreateDirectory(Path.Combine(folder, "Scans")).FullName;
             output = Directory.CreateDirectory(Path.Combine(folder, "Output")).FullName;
-            TestFiles.MakePdf(documents, "Letter", 3);
-            TestFiles.MakePdf(documents, "Memo", 2);
-            TestFiles.MakePdf(documents, "Invoice", 2);
-            TestFiles.MakePdf(documents, "Quote", 3);
-            TestFiles.MakeImage(Path.Combine(scans, "scan.png"), ImageFormat.Png);
-            TestFiles.MakeImage(Path.Combine(scans, "photo.jpg"), ImageFormat.Jpeg);
             string layoutPath = Path.Combine(folder, "PDFDocumentMerger.xml");
             File.WriteAllText(layoutPath, String.Format(Layout, documents, scans, output));
             return documentmerger.LoadFromFile(layoutPath);
@@ -53,6 +47,12 @@ namespace Tests
         {
             string documents, scans, output;
             documentmerger layout = LoadLayout(out documents, out scans, out output);
+            TestFiles.MakePdf(documents, "Letter", 3);
+            TestFiles.MakePdf(documents, "Memo", 2);
+            TestFiles.MakePdf(documents, "Invoice", 2);
+            TestFiles.MakePdf(documents, "Quote", 3);
+            TestFiles.MakeImage(Path.Combine(scans, "scan.png"), ImageFormat.Png);
+            TestFiles.MakeImage(Path.Combine(scans, "photo.jpg"), ImageFormat.Jpeg);
 
             new PdfDocumentMergerItextSharp().MergeDocuments(layout, null);
 
