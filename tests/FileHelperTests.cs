@@ -19,14 +19,14 @@ namespace Tests
         }
 
         [Fact]
-        public void GetFullPathOfAllFilesInDirectory_SearchesSubfoldersForOnePatternAndOnlyTheTopForSeveral()
+        public void GetFullPathOfAllFilesInDirectory_SearchesSubfoldersForOnePatternAndForSeveral()
         {
             Assert.Equal(new[] { "a.pdf", "c.pdf" }, _helper.GetFullPathOfAllFilesInDirectory(_folder, "*.pdf").Select(Path.GetFileName).OrderBy(n => n));
             Assert.Equal(3, _helper.GetFullPathOfAllFilesInDirectory(_folder, "*").Count);
 
-            Assert.Equal(new[] { "a.pdf", "b.tif" }, _helper.GetFullPathOfAllFilesInDirectory(_folder, "*.pdf *.tif").Select(Path.GetFileName));
-            Assert.Equal("b.tif", Path.GetFileName(_helper[1]));
-            Assert.Throws<ArgumentOutOfRangeException>(() => _helper[2]);
+            Assert.Equal(new[] { "a.pdf", "b.tif", "c.pdf" }, _helper.GetFullPathOfAllFilesInDirectory(_folder, "*.pdf *.tif").Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal("b.tif", Path.GetFileName(_helper[2]));
+            Assert.Throws<ArgumentOutOfRangeException>(() => _helper[3]);
         }
 
         [Fact]
@@ -35,6 +35,10 @@ namespace Tests
             string path = Path.Combine(_folder, "a.pdf");
 
             Assert.Equal(File.ReadAllBytes(path), _helper.ReadSingleFileAsByteArray(_folder, "a.pdf"));
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Equal(7, _helper.ReadSingleFileAsByteArray(_folder, "a.pdf").Length);
+            }
             Assert.True(_helper.CheckIfFileExists(path));
             Assert.False(_helper.CheckIfFileExists(Path.Combine(_folder, "missing.pdf")));
             Assert.Equal(7, _helper.GetFileSize(path));

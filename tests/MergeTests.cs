@@ -22,7 +22,7 @@ namespace Tests
     <destinationdocument id=""LETTER"" docname=""Letter.pdf"" inputdirectory=""{0}"" outputdir=""SAME"" type=""SAMEDOC"" pagesize=""A4"" deleteold=""false"">
       <inserts><insert sourcedocumentid=""SCANS"" betweenstart=""1"" betweenend=""2""/><insert sourcedocumentid=""QUOTE"" betweenstart=""2"" betweenend=""3""/></inserts>
     </destinationdocument>
-    <destinationdocument id=""MEMO"" docname=""Memo.pdf"" newdocname=""MemoWithQuote.pdf"" inputdirectory=""{0}"" outputdir=""{2}"" type=""NEWDOC"" pagesize=""A4"" deleteold=""false"">
+    <destinationdocument id=""MEMO"" docname=""Memo.pdf"" newdocname=""MemoWithQuote.pdf"" inputdirectory=""{0}"" outputdir=""{2}"" type=""NEWDOC"" pagesize=""A4"" deleteold=""true"">
       <inserts><insert sourcedocumentid=""QUOTE"" betweenstart=""1"" betweenend=""2""/></inserts>
     </destinationdocument>
     <destinationdocument id=""INVOICE"" docname=""Invoice.pdf"" inputdirectory=""{0}"" outputdir=""SAME"" type=""SAMEDOC"" pagesize=""A4"" deleteold=""true"">
@@ -60,6 +60,7 @@ namespace Tests
                          TestFiles.PageTexts(Path.Combine(documents, "NEW_Letter.pdf")));
             Assert.Equal(new[] { "Memo-1", "Quote-1", "Quote-3", "Memo-2" },
                          TestFiles.PageTexts(Path.Combine(output, "MemoWithQuote.pdf")));
+            Assert.Equal(new[] { "Memo-1", "Memo-2" }, TestFiles.PageTexts(Path.Combine(documents, "Memo.pdf")));
             Assert.Equal(new[] { "Invoice-1", "Invoice-2", "Quote-1", "Quote-3" },
                          TestFiles.PageTexts(Path.Combine(documents, "Invoice.pdf")));
             Assert.False(File.Exists(Path.Combine(documents, "NEW_Invoice.pdf")));

@@ -63,10 +63,11 @@ namespace Tests
 
             _tools.CreatePdfFromMultipleImageFiles(PageSize.A4, _folder, "Images.pdf", images, "*.png *.jpg");
             _tools.CreatePdfFromSingleImageFile(PageSize.A5, _folder, "Single.pdf", png, true);
+            _tools.CreatePdfFromSingleImageFile(PageSize.A5, _folder, "Letter.pdf", png, false);
             File.WriteAllBytes(In("Bytes.pdf"), _tools.CreatePdf(_tools.ImageToByteArray(PdfDocumentToolsItextSharp.BytesToBitmap(File.ReadAllBytes(png))), PageSize.A5));
 
             Assert.Equal(new[] { "image", "image" }, TestFiles.PageTexts(In("Images.pdf")));
-            foreach (string made in new[] { "Single.pdf", "Bytes.pdf" })
+            foreach (string made in new[] { "Single.pdf", "Bytes.pdf", "Letter.pdf" })
             {
                 Assert.Equal(new[] { "image" }, TestFiles.PageTexts(In(made)));
                 Rectangle size = _tools.GetDocumentPageSize(In(made));

@@ -28,15 +28,18 @@ namespace Tests
         /// </summary>
         public static void MakePdf(string folder, string name, int pages)
         {
-            Document document = new Document(PageSize.A4);
-            PdfWriter.GetInstance(document, new FileStream(Path.Combine(folder, name + ".pdf"), FileMode.Create));
-            document.Open();
-            for (int i = 1; i <= pages; i++)
+            using (FileStream stream = new FileStream(Path.Combine(folder, name + ".pdf"), FileMode.Create))
             {
-                document.NewPage();
-                document.Add(new Paragraph(name + "-" + i));
+                Document document = new Document(PageSize.A4);
+                PdfWriter.GetInstance(document, stream);
+                document.Open();
+                for (int i = 1; i <= pages; i++)
+                {
+                    document.NewPage();
+                    document.Add(new Paragraph(name + "-" + i));
+                }
+                document.Close();
             }
-            document.Close();
         }
 
         public static string MakeImage(string path, ImageFormat format)

@@ -138,7 +138,7 @@ namespace evdeTix
                                                                        "*.jpeg *.tiff *.gif *.png *.bmp *.jpg");
 
                         // The reader stays open until the reassembly loop has copied its pages,
-                        // and it is closed there.
+                        // and it is closed there or, if no page is reached, in DeleteTempFiles.
                         tempFile.TempDocumentReader = new PdfReader(Path.Combine(tempFile.TemporaryMergeDocumentPath, tempFile.TemporaryMergeDocumentName));
                         logger.Log(NLog.LogLevel.Info,"Creating temporary PDF from image files {0}",tempFile.TemporaryMergeDocumentName);
                     }
@@ -285,14 +285,15 @@ namespace evdeTix
         }
         private void CheckDeleteOriginalInputFile(documentmergerDestinationdocument currentDestinationDoc, bool deleteOld)
         {
-            if (deleteOld)
+            // The replacement is read from "NEW_" plus docname in the input directory, which only
+            // the SAMEDOC type with outputdir SAME writes, so any other destination keeps its
+            // original.
+            if (deleteOld && currentDestinationDoc.type.ToUpper().Equals("SAMEDOC") && currentDestinationDoc.outputdir.ToUpper().Equals("SAME"))
             {
                 if (File.Exists(Path.Combine(currentDestinationDoc.inputdirectory, currentDestinationDoc.docname)))
                 {
                     File.Delete(Path.Combine(currentDestinationDoc.inputdirectory, currentDestinationDoc.docname));
-                    // The replacement is read from "NEW_" plus docname in the input directory,
-                    // which only the SAMEDOC type with outputdir SAME writes; the original is
-                    // deleted first so the move does not hit an existing target.
+                    // The original is deleted first so the move does not hit an existing target.
                     File.Move(Path.Combine(currentDestinationDoc.inputdirectory, "NEW_" + currentDestinationDoc.docname), Path.Combine(currentDestinationDoc.inputdirectory, currentDestinationDoc.docname));
                 }
 
@@ -307,6 +308,9 @@ namespace evdeTix
                 {
                     try
                     {
+                        // Closes the reader of an insert that the reassembly never reached, e.g. one
+                        // whose betweenstart is no page of the destination.
+                        tempFile.TempDocumentReader.Close();
                         logger.Log(NLog.LogLevel.Info, "Deleting temporary intputfile {0} ", Path.Combine(tempFile.TemporaryMergeDocumentPath, tempFile.TemporaryMergeDocumentName));
                         // Path.Combine with a single element returns that path unchanged.
                         File.Delete(Path.Combine(new string[]{Path.Combine(tempFile.TemporaryMergeDocumentPath, tempFile.TemporaryMergeDocumentName)}));
@@ -348,7 +352,7 @@ namespace evdeTix
                                           DocumentToMergeInto = sourceDocument.name, 
                                           DocumentToMergeIntoPath = sourceDocument.filepath,
                                           TemporaryMergeDocumentPath = sourceDocument.filepath, 
-                                          TemporaryMergeDocumentName = Path.GetFileName(Path.GetTempFileName()), 
+                                          TemporaryMergeDocumentName = Path.ChangeExtension(Path.GetRandomFileName(), "tmp"), 
                                           Pages = pages, 
                                           IsImageType = sourceDocument.type.Equals("image"), 
                                           ImageFilePath = sourceDocument.filepath,

@@ -140,7 +140,7 @@ namespace evdeTix
                     // size the source page has.
                     page.Width = document.PageSize.Width;
                     page.Height = document.PageSize.Height;
-                    cb.AddTemplate(page,0.99f,0,0,1,0,0);
+                    cb.AddTemplate(page,1f,0,0,1,0,0);
                 }
             }
             //Construct a new iTextSharp image object based on the supplied imageFileName
@@ -288,12 +288,10 @@ namespace evdeTix
         /// <returns>The bitmap read from the data.</returns>
         public static System.Drawing.Bitmap BytesToBitmap(byte[] byteArray)
         {
-            using (MemoryStream ms = new MemoryStream(byteArray))
-            {
-                // GDI+ keeps reading from the source stream for as long as an image decoded from
-                // it is in use.
-                return (System.Drawing.Bitmap)System.Drawing.Image.FromStream(ms);
-            }
+            // GDI+ keeps reading from the source stream for as long as an image decoded from it is
+            // in use, so the stream is left open for the bitmap.
+            MemoryStream ms = new MemoryStream(byteArray);
+            return (System.Drawing.Bitmap)System.Drawing.Image.FromStream(ms);
         }
        
         /// <summary>
@@ -486,9 +484,9 @@ namespace evdeTix
             }
             else
             {
-                // FileMode.Open requires the file to exist and throws FileNotFoundException
-                // otherwise. Writing starts at the beginning of that file.
-                PdfWriter.GetInstance(document, new FileStream(fqfn, FileMode.Open));
+                // FileMode.Truncate requires the file to exist and throws FileNotFoundException
+                // otherwise. The file is emptied before writing, so no old bytes remain.
+                PdfWriter.GetInstance(document, new FileStream(fqfn, FileMode.Truncate));
                 document.NewPage();
                 image = iTextSharp.text.Image.GetInstance(imagePath);
             }
@@ -676,12 +674,17 @@ namespace evdeTix
                             contentByte.AddTemplate(page, 1f, 0, 0, 1, 0, 0);
                         }
                     }
+                    // Writes this file's pages out, so its reader can be closed.
+                    writer.FreeReader(pdfReader);
+                    pdfReader.Close();
                 }
             }
             catch (Exception ex)
             {
                 // Any failure during merging, including a missing or unreadable source file, is
-                // wrapped in a general Exception with the original as its inner exception.
+                // wrapped in a general Exception with the original as its inner exception, once
+                // the output stream is closed.
+                outputStream.Close();
                 throw new Exception("There has an unexpected exception occured during the pdf merging process.", ex);
             }
             // Closing the document writes the trailer and closes the output stream through the

@@ -44,7 +44,7 @@ namespace ZenvaZa.FileSystem.Helpers
             
             // FileMode.Open throws FileNotFoundException if the combined path does not exist; the
             // file is never created here.
-            using (FileStream fs = new FileStream(Path.Combine(filePath, fileName), FileMode.Open))
+            using (FileStream fs = new FileStream(Path.Combine(filePath, fileName), FileMode.Open, FileAccess.Read))
             {
                 bReturn = new byte[fs.Length];
                 // Reads once into a buffer sized to the whole file; files over int.MaxValue bytes
@@ -84,8 +84,7 @@ namespace ZenvaZa.FileSystem.Helpers
             // in a row yield an empty pattern.
             listOfFilters = filter.Split(' ').ToList();
 
-            // With more than one pattern the search covers only the top folder; a single pattern
-            // searches all subfolders too.
+            // One pattern or several, the search covers all subfolders too.
             if (listOfFilters != null && listOfFilters.Count > 1)
             {
                 // Each call replaces the stored list, so the indexer only ever reaches the results
@@ -114,7 +113,7 @@ namespace ZenvaZa.FileSystem.Helpers
             {
                 // Patterns are searched one after another and results appended, so a file matching
                 // two patterns appears twice, in pattern order.
-                returnList.AddRange(Directory.GetFiles(path, searchPattern));
+                returnList.AddRange(Directory.GetFiles(path, searchPattern, System.IO.SearchOption.AllDirectories));
             }
 
             return returnList;
