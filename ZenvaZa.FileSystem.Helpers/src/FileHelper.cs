@@ -49,7 +49,7 @@ namespace ZenvaZa.FileSystem.Helpers
                 bReturn = new byte[fs.Length];
                 // Reads once into a buffer sized to the whole file; files over int.MaxValue bytes
                 // cannot fit, and the cast to int would overflow.
-                int read = fs.Read(bReturn, 0, (int)fs.Length); 
+                fs.Read(bReturn, 0, (int)fs.Length);
             }
 
             return bReturn;

@@ -66,7 +66,7 @@ namespace evdeTix
             string currentDocumentId = String.Empty;
             string currentType = String.Empty;
             bool deleteOld = false;
-            string tempFileLocation = String.Empty;
+            string pages = String.Empty;
             string currentDocument = String.Empty;
 
             int destinationDocumentPages = 0;
@@ -117,7 +117,7 @@ namespace evdeTix
                 {
                     // The returned string is passed back into the next call as the starting page
                     // list.
-                    tempFileLocation = CreateTempPagesPdf(tempFileLocation, tempFileNames, insertingSourceDocuments, i);
+                    pages = CreateTempPagesPdf(pages, tempFileNames, insertingSourceDocuments, i);
 
                 }
 
@@ -211,7 +211,7 @@ namespace evdeTix
 
             mergedPdfDocument.Open();   
 
-            int importedPage = 0;
+            int importedPageCount = 0;
 
 
                 // Walks every page of the destination once, so each original page appears exactly
@@ -235,24 +235,24 @@ namespace evdeTix
 
                     // The id match here ignores case, unlike the filter in the source document
                     // search, and only the first helper with that id is used.
-                    DocumentMergerHelper tempForKid = tempFileNames.Where(t => t.Id.ToUpper().Equals(insert.sourcedocumentid.ToUpper())).FirstOrDefault();
+                    DocumentMergerHelper insertTempFile = tempFileNames.Where(t => t.Id.ToUpper().Equals(insert.sourcedocumentid.ToUpper())).FirstOrDefault();
 
-                    if (tempForKid != null)
+                    if (insertTempFile != null)
                     {
 
-                        importedPage = tempForKid.TempDocumentReader.NumberOfPages;
+                        importedPageCount = insertTempFile.TempDocumentReader.NumberOfPages;
 
-                        for (int j = 1; j <= importedPage; j++)
+                        for (int j = 1; j <= importedPageCount; j++)
                         {
-                            mergedPdfDocumentWriter.AddPage(mergedPdfDocumentWriter.GetImportedPage(tempForKid.TempDocumentReader, j));
+                            mergedPdfDocumentWriter.AddPage(mergedPdfDocumentWriter.GetImportedPage(insertTempFile.TempDocumentReader, j));
 
-                            logger.Log(NLog.LogLevel.Info, "Adding page {0} from temporary merge file {1}", j, Path.Combine(tempForKid.TemporaryMergeDocumentPath, tempForKid.TemporaryMergeDocumentName));
+                            logger.Log(NLog.LogLevel.Info, "Adding page {0} from temporary merge file {1}", j, Path.Combine(insertTempFile.TemporaryMergeDocumentPath, insertTempFile.TemporaryMergeDocumentName));
 
                         }
 
                         // Each temp reader is closed right after its pages are copied, before
                         // DeleteTempFiles tries to remove the file.
-                        tempForKid.TempDocumentReader.Close();
+                        insertTempFile.TempDocumentReader.Close();
 
                     }
                     
@@ -312,8 +312,7 @@ namespace evdeTix
                         // whose betweenstart is no page of the destination.
                         tempFile.TempDocumentReader.Close();
                         logger.Log(NLog.LogLevel.Info, "Deleting temporary intputfile {0} ", Path.Combine(tempFile.TemporaryMergeDocumentPath, tempFile.TemporaryMergeDocumentName));
-                        // Path.Combine with a single element returns that path unchanged.
-                        File.Delete(Path.Combine(new string[]{Path.Combine(tempFile.TemporaryMergeDocumentPath, tempFile.TemporaryMergeDocumentName)}));
+                        File.Delete(Path.Combine(tempFile.TemporaryMergeDocumentPath, tempFile.TemporaryMergeDocumentName));
                         logger.Log(NLog.LogLevel.Info, "Deleted temporary intputfile {0} ", Path.Combine(tempFile.TemporaryMergeDocumentPath, tempFile.TemporaryMergeDocumentName));
                         
                     }

@@ -104,7 +104,7 @@ namespace evdeTix
             // Direct content draws at absolute page coordinates, ignoring the document margins, so
             // (0, 0) is the bottom-left corner of each page.
             PdfContentByte cb = writer.DirectContent;
-            int i = 1; ;
+            int i = 1;
             //Loop thru all pages in the original source pdf file
             for (i = 1; i < reader.NumberOfPages + 1; i++)
             {
@@ -215,14 +215,10 @@ namespace evdeTix
             {
                 throw new FileNotFoundException("File does not exist.", imageFileName);
             }
-            string sourceFileFullPath = string.Empty;
-            string destinationFileFullPath = string.Empty;
-            sourceFileFullPath = sourcePdfPath;
-            destinationFileFullPath = outputPdfPath;
             PdfReader reader;
             try
             {
-                reader = new PdfReader(new RandomAccessFileOrArray(sourceFileFullPath), null);
+                reader = new PdfReader(new RandomAccessFileOrArray(sourcePdfPath), null);
             }
             catch (InvalidPdfException ipdfex)
             {
@@ -238,14 +234,13 @@ namespace evdeTix
             }        
             Rectangle size = reader.GetPageSizeWithRotation(1);
             Document document = new Document(size);
-            PdfCopy writer = new PdfCopy(document, new FileStream(destinationFileFullPath, FileMode.Create));
+            PdfCopy writer = new PdfCopy(document, new FileStream(outputPdfPath, FileMode.Create));
             document.Open();
             iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imageFileName);
             // The image is scaled to the size of the first source page, which is also the size of
             // the blank page it will cover.
             image.ScaleAbsolute(size.Width, size.Height);
-            int i = 0;
-            i = 1;
+            int i = 1;
             // Page numbers in PdfReader start at 1, so the loop runs from 1 to NumberOfPages
             // inclusive.
             while (i < reader.NumberOfPages + 1)
@@ -267,7 +262,7 @@ namespace evdeTix
             // The finished file is written as endProduct in the destination directory. The
             // intermediate file at destinationFileName stays on disk next to it.
             FileStream outputfs = new FileStream(Path.Combine(destinationFileDirectory, endProduct), FileMode.Create, FileAccess.Write);
-            PdfReader srcReader = new PdfReader(destinationFileFullPath);
+            PdfReader srcReader = new PdfReader(outputPdfPath);
             PdfStamper stamper = new PdfStamper(srcReader, outputfs);
             // The last page of the intermediate file is always the blank page added above, so the
             // over-content of that page receives the image.
@@ -529,10 +524,6 @@ namespace evdeTix
             {
                 throw new ArgumentException("Argument must not be null or empty.", "pageRanges");
             }
-            if (String.IsNullOrEmpty(pageRanges))
-            {
-                throw new ArgumentException("Argument must not be null or empty.", "pageRanges");
-            }
             if (String.IsNullOrEmpty(sourceFileDirectory))
             {
                 throw new ArgumentException("Argument must not be null or empty.", "sourceFileDirectory");
@@ -540,10 +531,6 @@ namespace evdeTix
             if (String.IsNullOrEmpty(sourceFilename))
             {
                 throw new ArgumentException("Argument must not be null or empty.", "sourceFilename");
-            }
-            if (String.IsNullOrEmpty(destinationFileName))
-            {
-                throw new ArgumentException("Argument must not be null or empty.", "destinationFileName");
             }
             if (String.IsNullOrEmpty(destinationFileName))
             {
@@ -574,10 +561,8 @@ namespace evdeTix
             {
                 throw new ArgumentException("Argument must only contain the characters ',','-' and '0-9'", pageRanges);
             }
-            string sourceFqfn = string.Empty;
-            string destinationFqfn = string.Empty;
-            sourceFqfn = Path.Combine(sourceFileDirectory, sourceFilename);
-            destinationFqfn = Path.Combine(destinationFileDirectoy, destinationFileName);
+            string sourceFqfn = Path.Combine(sourceFileDirectory, sourceFilename);
+            string destinationFqfn = Path.Combine(destinationFileDirectoy, destinationFileName);
             PdfReader reader; 
             try
             {
